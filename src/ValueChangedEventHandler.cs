@@ -1,0 +1,4 @@
+/// <summary>
+/// Internal-only, so value changes are raised inside the grid assembly and never exposed publicly.
+/// </summary>
+internal delegate void ValueChangedEventHandler(object sender, ValueChangedEventArgs e);
