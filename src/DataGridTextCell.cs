@@ -165,9 +165,12 @@ namespace EvreRex.DataGrid
 
 
         /// <summary>
-        /// A null provider makes String.Format use the current culture.
+        /// A null provider makes String.Format use the current culture. An empty format gives the
+        /// value's plain ToString.
         /// </summary>
         public String ToString(String format, IFormatProvider formatProvider) {
+            if (String.Empty.Equals(format))
+                return this.ToString();
             return String.Format(formatProvider, format, this.m_Value);
         }
 

@@ -104,8 +104,8 @@ namespace EvreRex.DataGrid
 
         #region CollectionBase members
 
-        protected override void OnClearComplete() {
-            base.OnClearComplete();
+        protected override void OnClear() {
+            base.OnClear();
             foreach (object oItem in List) {
                 DataGridColumn dgColumnItem = oItem as DataGridColumn;
                 
@@ -119,6 +119,10 @@ namespace EvreRex.DataGrid
                     }
                 }
             }
+        }
+
+        protected override void OnClearComplete() {
+            base.OnClearComplete();
 			// Raised once per Clear with the collection's own name as the property.
 			OnPropertyChanged(
 				new PropertyChangedEventArgs("GridColumnStylesCollection"));

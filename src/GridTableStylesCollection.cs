@@ -82,9 +82,9 @@ namespace EvreRex.DataGrid
 		#endregion
 
 		#region CollectionBase overridden methods
-		protected override void OnClearComplete()
+		protected override void OnClear()
 		{
-			base.OnClearComplete ();
+			base.OnClear ();
 			foreach( object elem in this.List ) 
 			{
 				DataGridTableStyle ts = elem as DataGridTableStyle;
@@ -95,6 +95,11 @@ namespace EvreRex.DataGrid
 					ts.Clear();
 				}
 			}
+		}
+
+		protected override void OnClearComplete()
+		{
+			base.OnClearComplete ();
 			this.OnPropertyChanged(new PropertyChangedEventArgs("Count"));
 		}
 

@@ -89,8 +89,8 @@ namespace EvreRex.DataGrid
             {
                 fSelectedColumn = aValue;
                 OnPropertyChanged(new PropertyChangedEventArgs("SelectedColumnIndex"));
-                DiscardBackgroundCache();
-                Invalidate(true);
+                ReleaseCachedImage();
+                SetRedrawPending(true);
             }
         }
 
@@ -102,8 +102,8 @@ namespace EvreRex.DataGrid
             {
                 fSelectedRow = aValue;
                 OnPropertyChanged(new PropertyChangedEventArgs("SelectedRowIndex"));
-                DiscardBackgroundCache();
-                Invalidate(true);
+                ReleaseCachedImage();
+                SetRedrawPending(true);
             }
         }
 
@@ -115,7 +115,7 @@ namespace EvreRex.DataGrid
                 if (fSelectedForeColor != value)
                 {
                     fSelectedForeColor = value;
-                    Invalidate(true);
+                    SetRedrawPending(true);
                     OnPropertyChanged(new PropertyChangedEventArgs("SelectedForeColor"));
                 }
             }
@@ -158,8 +158,8 @@ namespace EvreRex.DataGrid
                 if (fPreserveSelectionBorder != value)
                 {
                     fPreserveSelectionBorder = value;
-                    DiscardBackgroundCache();
-                    Invalidate(true);
+                    ReleaseCachedImage();
+                    SetRedrawPending(true);
                     OnPropertyChanged(new PropertyChangedEventArgs(nameof(PreserveSelectionBorder)));
                 }
             }
@@ -177,8 +177,8 @@ namespace EvreRex.DataGrid
                 if (fSelectedBorderColor != value)
                 {
                     fSelectedBorderColor = value;
-                    DiscardBackgroundCache();
-                    Invalidate(true);
+                    ReleaseCachedImage();
+                    SetRedrawPending(true);
                     OnPropertyChanged(new PropertyChangedEventArgs("SelectionBorderColor"));
                 }
             }
@@ -196,7 +196,7 @@ namespace EvreRex.DataGrid
                 if (fGridLineColor != value)
                 {
                     fGridLineColor = value;
-                    Invalidate(true);
+                    SetRedrawPending(true);
                     OnPropertyChanged(new PropertyChangedEventArgs("GridLineColor"));
                 }
             }
@@ -214,7 +214,7 @@ namespace EvreRex.DataGrid
                 if (fForeColor != value)
                 {
                     fForeColor = value;
-                    Invalidate(true);
+                    SetRedrawPending(true);
                     OnPropertyChanged(new PropertyChangedEventArgs("ForeColor"));
                 }
             }
@@ -248,26 +248,26 @@ namespace EvreRex.DataGrid
         private void SelectedBackgroundColorChange(object sender, PropertyChangedEventArgs e)
             => OnPropertyChanged(new PropertyChangedEventArgs("SelectedBackgroundColors." + e.PropertyName));
 
-        internal override void PaintCells(System.Drawing.Graphics aOutputGraphics, System.Drawing.Point aLocation)
+        internal override void DrawContent(System.Drawing.Graphics aOutputGraphics, System.Drawing.Point aLocation)
         {
-            base.PaintCells(aOutputGraphics, aLocation);
-            System.Drawing.Rectangle rctTableScrapLayout = GetDisplayRectangle();
+            base.DrawContent(aOutputGraphics, aLocation);
+            System.Drawing.Rectangle rctTableScrapLayout = GetBounds();
             if (rctTableScrapLayout.Width > 0 &&
-                GetDisplayRectangle().Height > 0)
+                GetBounds().Height > 0)
             {
-                if (BackgroundCache == null)
-                    BackgroundCache = new Bitmap(GetDisplayRectangle().Width, GetDisplayRectangle().Height);
+                if (cachedImage == null)
+                    cachedImage = new Bitmap(GetBounds().Width, GetBounds().Height);
 
-                Rectangle rctSource = new Rectangle(0, 0, BackgroundCache.Width, BackgroundCache.Height);
-                using (Graphics gBackground = Graphics.FromImage(BackgroundCache))
+                Rectangle rctSource = new Rectangle(0, 0, cachedImage.Width, cachedImage.Height);
+                using (Graphics gBackground = Graphics.FromImage(cachedImage))
                     FillBackground(gBackground, rctSource);
 
-                aOutputGraphics.DrawImage(BackgroundCache,
-                    GetDisplayRectangle(), rctSource, GraphicsUnit.Pixel);
+                aOutputGraphics.DrawImage(cachedImage,
+                    GetBounds(), rctSource, GraphicsUnit.Pixel);
 
-                this.DrawGrid(aOutputGraphics, GetDisplayRectangle(), aLocation);
+                this.DrawGrid(aOutputGraphics, GetBounds(), aLocation);
 
-                if (pagingEnabled())
+                if (grdGrid.PageManager.PagingEnabled)
                 {
                     this.grdGrid.UpdatePager();
                 }
@@ -314,11 +314,11 @@ namespace EvreRex.DataGrid
             {
                 // The column pass records the first visible column and its left X in cvPosLastCol.
                 // DrawCells starts from that column, so this call must come before DrawCells.
-                DrawColumnLines(aOutputGraphics, wPen, aDestRectangle, ptCell, ref cvPosLastCol, pPosLastCol);
+                DrawColumnLines(aOutputGraphics, wPen, aDestRectangle, ptCell, ref cvPosLastCol, ref pPosLastCol);
 
                 // The row pass records the first visible row and its top Y in cvPosLastCol for
                 // DrawCells in the same way.
-                DrawRowLines(aOutputGraphics, wPen, aDestRectangle, ref cvPosLastCol, ptCell, pPosLastCol, p, aLocation);
+                DrawRowLines(aOutputGraphics, wPen, aDestRectangle, ref cvPosLastCol, ptCell, ref pPosLastCol, p, aLocation);
             }
 
             if (!PreserveSelectionBorder)
@@ -338,7 +338,7 @@ namespace EvreRex.DataGrid
             aOutputGraphics.Clip = rcc;
         }
 
-        private void DrawColumnLines(System.Drawing.Graphics aOutputGraphics, System.Drawing.Pen pen, System.Drawing.Rectangle aDestRectangle, System.Drawing.Point ptCell, ref GridCursor cvPosLastCol, System.Drawing.Point pPosLastCol)
+        private void DrawColumnLines(System.Drawing.Graphics aOutputGraphics, System.Drawing.Pen pen, System.Drawing.Rectangle aDestRectangle, System.Drawing.Point ptCell, ref GridCursor cvPosLastCol, ref System.Drawing.Point pPosLastCol)
         {
             DataGridColumn CurCol = null;
             for (int x = 0; x < grdGrid.CurrentTableStyle.GridColumnStyles.Count; x++)
@@ -377,14 +377,14 @@ namespace EvreRex.DataGrid
             }
         }
 
-        private void DrawRowLines(System.Drawing.Graphics aOutputGraphics, System.Drawing.Pen pen, System.Drawing.Rectangle aDestRectangle, ref GridCursor cvPosLastCol, System.Drawing.Point ptCell, System.Drawing.Point pPosLastCol, System.Drawing.Point p, System.Drawing.Point aLocation)
+        private void DrawRowLines(System.Drawing.Graphics aOutputGraphics, System.Drawing.Pen pen, System.Drawing.Rectangle aDestRectangle, ref GridCursor cvPosLastCol, System.Drawing.Point ptCell, ref System.Drawing.Point pPosLastCol, System.Drawing.Point p, System.Drawing.Point aLocation)
         {
             // Rows are not scrolled horizontally, but they are shifted up by the vertical scroll
             // offset.
             ptCell.X = aDestRectangle.X + p.X;
             ptCell.Y = aDestRectangle.Y - aLocation.Y + p.Y;
             DataGridRowStyle wCurRow = null;
-            int iRowCount = tableInfoProvider.ColumnCount();
+            int iRowCount = tableInfoProvider.RowCount();
             for (int i = 0; i < iRowCount; i++)
             {
                 wCurRow = tableDrawer.GetRowStyle(i);
@@ -464,7 +464,7 @@ namespace EvreRex.DataGrid
                             if (tbPos.X > aDestRectangle.X + aDestRectangle.Width) break;
                             //Bail if we don't have a cell for this colume/row
                             if (i >= 0 && j >= 0 && tableInfoProvider != null &&
-                                i < iRowCount && j < tableInfoProvider.GetColumnWidth(i))
+                                i < iRowCount && j < tableInfoProvider.ColumnCount())
                             {
                                 DataGridCell cellToPaint = tableInfoProvider.GetCell(i, j);
                                 // A cell counts as selected in three cases: it sits at the
@@ -614,7 +614,7 @@ namespace EvreRex.DataGrid
             }
             else if (textWrapping == TextWrappingModes.SingleLineWorldWrap)
             {
-                using (StringFormat stringFormat = UIControl.TransferAlignment(columnStyle.Alignment))
+                using (StringFormat stringFormat = UIControl.CreateStringFormat(columnStyle.Alignment))
                 {
                     // A one-pixel inset is kept on each side for single-line text.
                     rc.Inflate(-1, 0);
@@ -755,8 +755,8 @@ namespace EvreRex.DataGrid
                 return null;
             }
 
-            int iLeft = GetDisplayRectangle().X - aLocation.X;
-            int iTop = GetDisplayRectangle().Y - aLocation.Y;
+            int iLeft = GetBounds().X - aLocation.X;
+            int iTop = GetBounds().Y - aLocation.Y;
             int iColumn = -1;
             int iRow = -1;
 
@@ -836,8 +836,8 @@ namespace EvreRex.DataGrid
                 return Rectangle.Empty;
             }
 
-            int iX = GetDisplayRectangle().X - aLocation.X;
-            int iY = GetDisplayRectangle().Y - aLocation.Y;
+            int iX = GetBounds().X - aLocation.X;
+            int iY = GetBounds().Y - aLocation.Y;
             int iWidth = 0;
             int iHeight = 0;
 
@@ -949,7 +949,7 @@ namespace EvreRex.DataGrid
             if (text == null || text.Length == 0 || rc.Width <= 0)
                 return;
 
-            using (StringFormat stringFormat = UIControl.TransferAlignment(alignment))
+            using (StringFormat stringFormat = UIControl.CreateStringFormat(alignment))
             using (SolidBrush solidBrush = new SolidBrush(aColor))
             {
                 // Lines are broken to the rectangle width. The resource string passed here
@@ -1005,18 +1005,18 @@ namespace EvreRex.DataGrid
 
             if ((iColumn == -1 && iRow > -1) || (iColumn > -1 && iRow > -1))
             {
-                if (rctCell.Bottom > GetDisplayRectangle().Bottom)
-                    offset.Offset(0, rctCell.Bottom - GetDisplayRectangle().Bottom);
-                else if (rctCell.Y < GetDisplayRectangle().Y)
-                    offset.Offset(0, -(GetDisplayRectangle().Y - rctCell.Y));
+                if (rctCell.Bottom > GetBounds().Bottom)
+                    offset.Offset(0, rctCell.Bottom - GetBounds().Bottom);
+                else if (rctCell.Y < GetBounds().Y)
+                    offset.Offset(0, -(GetBounds().Y - rctCell.Y));
             }
 
             if ((iColumn > -1 && iRow == -1) || (iColumn > -1 && iRow > -1))
             {
-                if (rctCell.Right > GetDisplayRectangle().Right)
-                    offset.Offset(rctCell.Right - GetDisplayRectangle().Right, 0);
-                else if (rctCell.X < GetDisplayRectangle().X)
-                    offset.Offset(-(GetDisplayRectangle().X - rctCell.X), 0);
+                if (rctCell.Right > GetBounds().Right)
+                    offset.Offset(rctCell.Right - GetBounds().Right, 0);
+                else if (rctCell.X < GetBounds().X)
+                    offset.Offset(-(GetBounds().X - rctCell.X), 0);
             }
 
             return offset;

@@ -1,0 +1,70 @@
+using System;
+using System.Data;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Windows.Forms;
+using EvreRex.Common;
+using EvreRex.Common.Layout;
+using EvreRex.DataGrid;
+using DataGrid = EvreRex.DataGrid.DataGrid;
+using DataGridTableStyle = EvreRex.DataGrid.DataGridTableStyle;
+
+namespace Example
+{
+	/// <summary>
+	/// A form with a DataGrid bound to a small table of orders.
+	/// </summary>
+	static class Program
+	{
+		[STAThread]
+		static void Main()
+		{
+			DataTable table = new DataTable("Orders");
+			table.Columns.Add("Item", typeof(string));
+			table.Columns.Add("Amount", typeof(double));
+			table.Columns.Add("State", typeof(int));
+			table.Columns.Add("Size", typeof(string));
+			string[] items = { "Apples", "Pears", "Plums", "Cherries", "Grapes", "Lemons", "Limes", "Melons", "Peaches", "Figs", "Dates", "Kiwis" };
+			for (int i = 0; i < items.Length; i++)
+				table.Rows.Add(items[i], (i - 3) * 1234.5678, i % 2, i % 3 == 0 ? "Small" : "Large");
+
+			DataGridTableStyle style = new DataGridTableStyle();
+			style.MappingName = "Orders";
+			style.GridColumnStyles.Add(new DataGridTextColumn { MappingName = "Item", Width = 90, Margins = new Margins(3, 0, 3, 0) });
+			style.GridColumnStyles.Add(new DataGridTextColumn { MappingName = "Amount", Width = 90, ValueStringFormat = "{0:N2}", Alignment = Alignment.MiddleRight, Margins = new Margins(3, 0, 3, 0) });
+			PngImageList images = new PngImageList();
+			images.Images.Add(DrawImage(Color.SeaGreen));
+			images.Images.Add(DrawImage(Color.Firebrick));
+			style.GridColumnStyles.Add(new DataGridImageColumn { MappingName = "State", Width = 40, PngImageList = images });
+			style.GridColumnStyles.Add(new DataGridComboBoxColumn { MappingName = "Size", Width = 80, Margins = new Margins(3, 0, 3, 0) });
+			style.GridRowStyles.Add(new DataGridRowStyle());
+			style.GridRowStyles.Add(new DataGridRowStyle { BackColor = Color.LightYellow });
+
+			DataGrid grid = new DataGrid { Dock = DockStyle.Fill };
+			grid.TableStyles.Add(style);
+			grid.DataSource = table;
+
+			Form form = new Form { Text = "EvreRex DataGrid example", ClientSize = new Size(400, 300) };
+			form.Controls.Add(grid);
+			Application.Run(form);
+		}
+
+		/// <summary>
+		/// A 16 by 16 PNG of a filled circle in the colour.
+		/// </summary>
+		static PngImage DrawImage(Color color)
+		{
+			using (Bitmap bitmap = new Bitmap(16, 16))
+			using (MemoryStream stream = new MemoryStream())
+			{
+				using (Graphics gr = Graphics.FromImage(bitmap))
+				using (SolidBrush brush = new SolidBrush(color))
+					gr.FillEllipse(brush, 1, 1, 14, 14);
+				bitmap.Save(stream, ImageFormat.Png);
+				stream.Position = 0;
+				return new PngImage(stream);
+			}
+		}
+	}
+}
