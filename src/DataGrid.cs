@@ -27,6 +27,9 @@ namespace EvreRex.DataGrid
 		private DataGridRowStyle _DefaultRowStyle = new DataGridRowStyle();
 		private int _SelectedRowIndex = -1;
 		private int _SelectedColumnIndex = -1;
+		private ActionsOnCellClick _ActionOnCellClick = ActionsOnCellClick.SelectCell;
+		private HScrollBar _HScrollBar = new HScrollBar();
+		private VScrollBar _VScrollBar = new VScrollBar();
 
 		public DataGrid()
 		{
@@ -34,7 +37,37 @@ namespace EvreRex.DataGrid
 			_Cells = new UIControlCells(this, this, new DrawingHelper(), this);
 			_Cells.PropertyChanged += new PropertyChangedEventHandler(Cells_PropertyChanged);
 			_TableStyles.PropertyChanged += new PropertyChangedEventHandler(TableStyles_PropertyChanged);
+			_HScrollBar.ValueChanged += new EventHandler(ScrollBar_ValueChanged);
+			_VScrollBar.ValueChanged += new EventHandler(ScrollBar_ValueChanged);
+			Controls.Add(_HScrollBar);
+			Controls.Add(_VScrollBar);
 		}
+
+		#region Events
+
+		/// <summary>
+		/// Raised when a tap lands on a cell, with that cell.
+		/// </summary>
+		public event DataGridCellEventHandler CellClick;
+
+		/// <summary>
+		/// Raised after CellClick, with the index of the tapped row in the bound table.
+		/// </summary>
+		public event RowClickedEventHandler RowClicked;
+
+		protected virtual void OnCellClick(DataGridCellEventArgs e)
+		{
+			if (CellClick != null)
+				CellClick(this, e);
+		}
+
+		protected virtual void OnRowClicked(RowClickedEventArgs e)
+		{
+			if (RowClicked != null)
+				RowClicked(this, e);
+		}
+
+		#endregion
 
 		#region Properties
 
@@ -106,6 +139,15 @@ namespace EvreRex.DataGrid
 			set { _SelectedColumnIndex = value; HandSelectionToCells(); }
 		}
 
+		/// <summary>
+		/// Whether a tap selects the tapped cell or its whole row.
+		/// </summary>
+		public ActionsOnCellClick ActionOnCellClick
+		{
+			get { return _ActionOnCellClick; }
+			set { _ActionOnCellClick = value; }
+		}
+
 		#endregion
 
 		#region Binding
@@ -131,7 +173,7 @@ namespace EvreRex.DataGrid
 					_Rows.Add(oRow);
 				}
 			}
-			Invalidate();
+			LayoutCells();
 		}
 
 		/// <summary>
@@ -165,7 +207,7 @@ namespace EvreRex.DataGrid
 			if (e.PropertyName == "Count" || e.PropertyName.EndsWith("MappingName") || e.PropertyName.EndsWith("GridColumnStylesCollection"))
 				Bind();
 			else
-				Invalidate();
+				LayoutCells();
 		}
 
 		private void Cells_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -218,12 +260,86 @@ namespace EvreRex.DataGrid
 
 		#endregion
 
-		#region Selection, paging and painting
+		#region Selection, scrolling, paging and painting
 
+		/// <summary>
+		/// A tap on a cell selects it, or its row under SelectWholeRow, and raises CellClick and
+		/// RowClicked. A tap past the last column or row changes nothing.
+		/// </summary>
+		protected override void OnMouseClick(MouseEventArgs e)
+		{
+			base.OnMouseClick(e);
+			Rectangle rcCell;
+			DataGridCell oCell = _Cells.GetCellAt(e.X, e.Y, out rcCell, ScrollLocation);
+			if (oCell == null)
+				return;
+
+			_SelectedRowIndex = oCell.RowNumber;
+			_SelectedColumnIndex = _ActionOnCellClick == ActionsOnCellClick.SelectWholeRow ? -1 : oCell.ColumnNumber;
+			HandSelectionToCells();
+			OnCellClick(new DataGridCellEventArgs(oCell));
+			OnRowClicked(new RowClickedEventArgs(oCell.RowNumber));
+		}
+
+		/// <summary>
+		/// Gives the cells area the selection and scrolls it into view.
+		/// </summary>
 		private void HandSelectionToCells()
 		{
 			_Cells.SetSelectedRow(_SelectedRowIndex);
 			_Cells.SetSelectedColumn(_SelectedColumnIndex);
+			Point ptScroll = _Cells.GetScrollOffsetForSelection(ScrollLocation);
+			_HScrollBar.Value = Math.Max(0, Math.Min(ptScroll.X, _HScrollBar.Maximum - _HScrollBar.LargeChange + 1));
+			_VScrollBar.Value = Math.Max(0, Math.Min(ptScroll.Y, _VScrollBar.Maximum - _VScrollBar.LargeChange + 1));
+			Invalidate();
+		}
+
+		/// <summary>
+		/// How far the content is scrolled: the location handed to the cells area.
+		/// </summary>
+		private Point ScrollLocation
+		{
+			get { return new Point(_HScrollBar.Value, _VScrollBar.Value); }
+		}
+
+		/// <summary>
+		/// Shows a scroll bar in each direction the content is larger than the view in, with the
+		/// range from ComputeScrollSize, gives the cells area the rest of the client area, and
+		/// repaints. A bar takes room from the view, so the other bar may be needed in turn.
+		/// </summary>
+		private void LayoutCells()
+		{
+			Rectangle rcClient = ClientRectangle;
+			Size szScroll = _Cells.ComputeScrollSize(rcClient, Size.Empty);
+			for (int i = 0; i < 2; i++)
+				szScroll = _Cells.ComputeScrollSize(rcClient, new Size(szScroll.Height > 0 ? _VScrollBar.Width : 0, szScroll.Width > 0 ? _HScrollBar.Height : 0));
+
+			Rectangle rcCells = new Rectangle(0, 0,
+				rcClient.Width - (szScroll.Height > 0 ? _VScrollBar.Width : 0),
+				rcClient.Height - (szScroll.Width > 0 ? _HScrollBar.Height : 0));
+			_HScrollBar.Visible = szScroll.Width > 0;
+			_VScrollBar.Visible = szScroll.Height > 0;
+			_HScrollBar.SetBounds(0, rcCells.Height, rcCells.Width, _HScrollBar.Height);
+			_VScrollBar.SetBounds(rcCells.Width, 0, _VScrollBar.Width, rcCells.Height);
+			SetScrollRange(_HScrollBar, szScroll.Width, rcCells.Width);
+			SetScrollRange(_VScrollBar, szScroll.Height, rcCells.Height);
+			_Cells.SetBounds(rcCells);
+			Invalidate();
+		}
+
+		/// <summary>
+		/// The bar's value runs from 0 to range, with a page the size of the view.
+		/// </summary>
+		private static void SetScrollRange(ScrollBar bar, int range, int page)
+		{
+			page = Math.Max(1, page);
+			bar.Value = Math.Min(bar.Value, range);
+			bar.Maximum = range + page - 1;
+			bar.LargeChange = page;
+		}
+
+		private void ScrollBar_ValueChanged(object sender, EventArgs e)
+		{
 			Invalidate();
 		}
 
@@ -234,14 +350,14 @@ namespace EvreRex.DataGrid
 		protected override void OnResize(EventArgs e)
 		{
 			base.OnResize(e);
-			_Cells.SetBounds(ClientRectangle);
+			LayoutCells();
 		}
 
 		protected override void OnPaint(PaintEventArgs e)
 		{
 			base.OnPaint(e);
 			if (_Cells.Visible)
-				_Cells.DrawContent(e.Graphics, Point.Empty);
+				_Cells.DrawContent(e.Graphics, ScrollLocation);
 		}
 
 		#endregion

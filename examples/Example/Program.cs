@@ -9,6 +9,7 @@ using EvreRex.Common.Layout;
 using EvreRex.DataGrid;
 using DataGrid = EvreRex.DataGrid.DataGrid;
 using DataGridTableStyle = EvreRex.DataGrid.DataGridTableStyle;
+using DataGridCell = EvreRex.DataGrid.DataGridCell;
 
 namespace Example
 {
@@ -26,8 +27,8 @@ namespace Example
 			table.Columns.Add("State", typeof(int));
 			table.Columns.Add("Size", typeof(string));
 			string[] items = { "Apples", "Pears", "Plums", "Cherries", "Grapes", "Lemons", "Limes", "Melons", "Peaches", "Figs", "Dates", "Kiwis" };
-			for (int i = 0; i < items.Length; i++)
-				table.Rows.Add(items[i], (i - 3) * 1234.5678, i % 2, i % 3 == 0 ? "Small" : "Large");
+			for (int i = 0; i < 30; i++)
+				table.Rows.Add(items[i % items.Length] + " " + (i + 1), (i - 3) * 1234.5678, i % 2, i % 3 == 0 ? "Small" : "Large");
 
 			DataGridTableStyle style = new DataGridTableStyle();
 			style.MappingName = "Orders";
@@ -47,6 +48,16 @@ namespace Example
 
 			Form form = new Form { Text = "EvreRex DataGrid example", ClientSize = new Size(400, 300) };
 			form.Controls.Add(grid);
+			grid.RowClicked += (sender, e) => form.Text = "Row " + e.RowIndex + ": " + table.Rows[e.RowIndex]["Item"];
+
+			// Negative amounts in red. The handler gives every cell's colours, so it keeps the
+			// row style's back colour and the selection's white text itself.
+			grid.Cells.GatheringCellColors = delegate (DataGridCell cell, bool selected, DataGridColumn column, out Color fore, out Color back)
+			{
+				DataGridRowStyle rowStyle = style.GridRowStyles[cell.RowNumber];
+				back = selected || rowStyle == null ? Color.Transparent : rowStyle.BackColor;
+				fore = selected ? Color.White : column.MappingName == "Amount" && cell.ToString().StartsWith("-") ? Color.Red : Color.Transparent;
+			};
 			Application.Run(form);
 		}
 

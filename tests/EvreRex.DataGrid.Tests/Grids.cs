@@ -71,6 +71,15 @@ namespace EvreRex.DataGrid.Tests
 			return list;
 		}
 
+		/// <summary>
+		/// A tap at the point, as Windows Forms hands a mouse click to the grid.
+		/// </summary>
+		internal static void Tap(DataGrid grid, int x, int y)
+		{
+			typeof(Control).GetMethod("OnMouseClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+				.Invoke(grid, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
+		}
+
 		internal static Bitmap Render(Control control)
 		{
 			Bitmap bitmap = new Bitmap(control.Width, control.Height);
