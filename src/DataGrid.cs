@@ -37,6 +37,7 @@ namespace EvreRex.DataGrid
 			_Cells = new UIControlCells(this, this, new DrawingHelper(), this);
 			_Cells.PropertyChanged += new PropertyChangedEventHandler(Cells_PropertyChanged);
 			_TableStyles.PropertyChanged += new PropertyChangedEventHandler(TableStyles_PropertyChanged);
+			_PageManager.PropertyChanged += new PropertyChangedEventHandler(PageManager_PropertyChanged);
 			_HScrollBar.ValueChanged += new EventHandler(ScrollBar_ValueChanged);
 			_VScrollBar.ValueChanged += new EventHandler(ScrollBar_ValueChanged);
 			Controls.Add(_HScrollBar);
@@ -219,9 +220,23 @@ namespace EvreRex.DataGrid
 
 		#region IGridCellSource and RowStyleSource
 
+		/// <summary>
+		/// With paging on, the source gives the rows of the current page only: its row i is row
+		/// FirstRowOnPage + i of the table.
+		/// </summary>
+		private int FirstRowOnPage
+		{
+			get { return _PageManager.PagingEnabled ? _PageManager.CurrentPage * _PageManager.NumberOfRowsPerPage : 0; }
+		}
+
+		private int RowsOnPage
+		{
+			get { return _PageManager.PagingEnabled ? Math.Max(0, Math.Min(_PageManager.NumberOfRowsPerPage, _Rows.Count - FirstRowOnPage)) : _Rows.Count; }
+		}
+
 		int IGridCellSource.RowCount()
 		{
-			return _Rows.Count;
+			return RowsOnPage;
 		}
 
 		int IGridCellSource.ColumnCount()
@@ -237,14 +252,14 @@ namespace EvreRex.DataGrid
 
 		DataGridCell IGridCellSource.GetCell(int rowIndex, int columnIndex)
 		{
-			if (rowIndex < 0 || rowIndex >= _Rows.Count || columnIndex < 0 || columnIndex >= _Rows[rowIndex].CellsInRow.Count)
+			if (rowIndex < 0 || rowIndex >= RowsOnPage || columnIndex < 0 || columnIndex >= _Rows[FirstRowOnPage + rowIndex].CellsInRow.Count)
 				return null;
-			return _Rows[rowIndex].CellsInRow[columnIndex];
+			return _Rows[FirstRowOnPage + rowIndex].CellsInRow[columnIndex];
 		}
 
 		DataGridRowStyle RowStyleSource.GetRowStyle(int rowIndex)
 		{
-			DataGridRowStyle oRowStyle = CurrentTableStyle == null ? null : CurrentTableStyle.GridRowStyles[rowIndex];
+			DataGridRowStyle oRowStyle = CurrentTableStyle == null ? null : CurrentTableStyle.GridRowStyles[FirstRowOnPage + rowIndex];
 			return oRowStyle ?? _DefaultRowStyle;
 		}
 
@@ -282,12 +297,16 @@ namespace EvreRex.DataGrid
 		}
 
 		/// <summary>
-		/// Gives the cells area the selection and scrolls it into view.
+		/// Gives the cells area the selection, with the row counted on the current page, and
+		/// scrolls it into view. A selected row on another page leaves the cells area nothing
+		/// selected.
 		/// </summary>
 		private void HandSelectionToCells()
 		{
-			_Cells.SetSelectedRow(_SelectedRowIndex);
-			_Cells.SetSelectedColumn(_SelectedColumnIndex);
+			int nRowOnPage = _SelectedRowIndex - FirstRowOnPage;
+			bool bOnPage = _SelectedRowIndex == -1 || (nRowOnPage >= 0 && nRowOnPage < RowsOnPage);
+			_Cells.SetSelectedRow(bOnPage && _SelectedRowIndex != -1 ? nRowOnPage : -1);
+			_Cells.SetSelectedColumn(bOnPage ? _SelectedColumnIndex : -1);
 			Point ptScroll = _Cells.GetScrollOffsetForSelection(ScrollLocation);
 			_HScrollBar.Value = Math.Max(0, Math.Min(ptScroll.X, _HScrollBar.Maximum - _HScrollBar.LargeChange + 1));
 			_VScrollBar.Value = Math.Max(0, Math.Min(ptScroll.Y, _VScrollBar.Maximum - _VScrollBar.LargeChange + 1));
@@ -343,8 +362,25 @@ namespace EvreRex.DataGrid
 			Invalidate();
 		}
 
+		/// <summary>
+		/// Keeps the PageManager in step with the rows: the number of pages they fill, and the
+		/// current page within them.
+		/// </summary>
 		internal void UpdatePager()
 		{
+			int nRowsPerPage = _PageManager.NumberOfRowsPerPage;
+			_PageManager.NumberOfPages = Math.Max(1, (_Rows.Count + nRowsPerPage - 1) / nRowsPerPage);
+			_PageManager.CurrentPage = Math.Max(0, Math.Min(_PageManager.CurrentPage, _PageManager.NumberOfPages - 1));
+		}
+
+		/// <summary>
+		/// Another page shows other rows: the selection is handed on again and the view laid out
+		/// and repainted.
+		/// </summary>
+		private void PageManager_PropertyChanged(object sender, PropertyChangedEventArgs e)
+		{
+			LayoutCells();
+			HandSelectionToCells();
 		}
 
 		protected override void OnResize(EventArgs e)

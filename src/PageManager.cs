@@ -10,6 +10,7 @@ namespace EvreRex.DataGrid
 		private bool _PagingEnabled = false;
 		private int _NumberOfRowsPerPage = 10;
 		private int _CurrentPage = 0;
+		private int _NumberOfPages = 1;
 
 		public bool PagingEnabled
 		{
@@ -49,6 +50,22 @@ namespace EvreRex.DataGrid
 				{
 					_CurrentPage = value;
 					OnPropertyChanged(new PropertyChangedEventArgs("CurrentPage"));
+				}
+			}
+		}
+
+		/// <summary>
+		/// How many pages the grid's rows fill, at least one; the grid keeps it up to date.
+		/// </summary>
+		public int NumberOfPages
+		{
+			get { return _NumberOfPages; }
+			internal set
+			{
+				if (_NumberOfPages != value)
+				{
+					_NumberOfPages = value;
+					OnPropertyChanged(new PropertyChangedEventArgs("NumberOfPages"));
 				}
 			}
 		}

@@ -48,6 +48,21 @@ namespace Example
 
 			Form form = new Form { Text = "EvreRex DataGrid example", ClientSize = new Size(400, 300) };
 			form.Controls.Add(grid);
+
+			// Eight rows a page; the buttons turn the page and the check box turns paging off.
+			grid.PageManager.NumberOfRowsPerPage = 8;
+			grid.PageManager.PagingEnabled = true;
+			CheckBox paging = new CheckBox { Text = "Pages", Checked = true, AutoSize = true };
+			Button previous = new Button { Text = "< Previous" };
+			Button next = new Button { Text = "Next >" };
+			Label page = new Label { AutoSize = true, Padding = new Padding(0, 6, 0, 0) };
+			paging.CheckedChanged += (sender, e) => grid.PageManager.PagingEnabled = paging.Checked;
+			previous.Click += (sender, e) => grid.PageManager.CurrentPage = Math.Max(0, grid.PageManager.CurrentPage - 1);
+			next.Click += (sender, e) => grid.PageManager.CurrentPage = Math.Min(grid.PageManager.NumberOfPages - 1, grid.PageManager.CurrentPage + 1);
+			grid.PageManager.PropertyChanged += (sender, e) => page.Text = "Page " + (grid.PageManager.CurrentPage + 1) + " of " + grid.PageManager.NumberOfPages;
+			FlowLayoutPanel pager = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 32 };
+			pager.Controls.AddRange(new Control[] { paging, previous, next, page });
+			form.Controls.Add(pager);
 			grid.RowClicked += (sender, e) => form.Text = "Row " + e.RowIndex + ": " + table.Rows[e.RowIndex]["Item"];
 
 			// Negative amounts in red. The handler gives every cell's colours, so it keeps the
