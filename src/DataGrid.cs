@@ -17,7 +17,7 @@ namespace EvreRex.DataGrid
 		/// <summary>
 		/// The default colour of the grid lines.
 		/// </summary>
-		public static Color FANCY_LINES_COLOR = Color.FromArgb(164, 185, 212);
+		public static readonly Color FANCY_LINES_COLOR = Color.FromArgb(164, 185, 212);
 
 		private GridTableStylesCollection _TableStyles = new GridTableStylesCollection();
 		private PageManager _PageManager = new PageManager();
@@ -28,6 +28,9 @@ namespace EvreRex.DataGrid
 		private int _SelectedRowIndex = -1;
 		private int _SelectedColumnIndex = -1;
 		private ActionsOnCellClick _ActionOnCellClick = ActionsOnCellClick.SelectCell;
+		private ColumnResizing _ColumnResizing = ColumnResizing.Fixed;
+		private DataGridComboBoxColumn _EditColumn;
+		private DataGridCell _EditCell;
 		private HScrollBar _HScrollBar = new HScrollBar();
 		private VScrollBar _VScrollBar = new VScrollBar();
 
@@ -37,6 +40,7 @@ namespace EvreRex.DataGrid
 			_Cells = new UIControlCells(this, this, new DrawingHelper(), this);
 			_Cells.PropertyChanged += new PropertyChangedEventHandler(Cells_PropertyChanged);
 			_TableStyles.PropertyChanged += new PropertyChangedEventHandler(TableStyles_PropertyChanged);
+			_TableStyles.EditControlCreated += new EditControlCreatedEventHandler(TableStyles_EditControlCreated);
 			_PageManager.PropertyChanged += new PropertyChangedEventHandler(PageManager_PropertyChanged);
 			_HScrollBar.ValueChanged += new EventHandler(ScrollBar_ValueChanged);
 			_VScrollBar.ValueChanged += new EventHandler(ScrollBar_ValueChanged);
@@ -55,6 +59,22 @@ namespace EvreRex.DataGrid
 		/// Raised after CellClick, with the index of the tapped row in the bound table.
 		/// </summary>
 		public event RowClickedEventHandler RowClicked;
+
+		/// <summary>
+		/// Hands the host each DataGridComboBoxColumn's EditComboBox, with its column, to fill.
+		/// </summary>
+		public event EditControlCreatedEventHandler EditControlCreated;
+
+		protected virtual void OnEditControlCreated(EditContolCreatedEventArgs e)
+		{
+			if (EditControlCreated != null)
+				EditControlCreated(this, e);
+		}
+
+		private void TableStyles_EditControlCreated(object sender, EditContolCreatedEventArgs e)
+		{
+			OnEditControlCreated(e);
+		}
 
 		protected virtual void OnCellClick(DataGridCellEventArgs e)
 		{
@@ -149,6 +169,20 @@ namespace EvreRex.DataGrid
 			set { _ActionOnCellClick = value; }
 		}
 
+		/// <summary>
+		/// Automatic widens the columns to fit their content after each binding; columns are
+		/// never narrowed. Fixed keeps the widths set.
+		/// </summary>
+		public ColumnResizing ColumnResizing
+		{
+			get { return _ColumnResizing; }
+			set
+			{
+				_ColumnResizing = value;
+				FitColumnsToContent();
+			}
+		}
+
 		#endregion
 
 		#region Binding
@@ -174,6 +208,7 @@ namespace EvreRex.DataGrid
 					_Rows.Add(oRow);
 				}
 			}
+			FitColumnsToContent();
 			LayoutCells();
 		}
 
@@ -199,9 +234,24 @@ namespace EvreRex.DataGrid
 			return oTextCell;
 		}
 
+		private void FitColumnsToContent()
+		{
+			DataGridTableStyle oStyle = CurrentTableStyle;
+			if (_ColumnResizing != ColumnResizing.Automatic || oStyle == null)
+				return;
+			using (Graphics gr = CreateGraphics())
+			{
+				for (int i = 0; i < _Rows.Count; i++)
+				{
+					foreach (DataGridCell oCell in _Rows[i].CellsInRow)
+						oCell.FitColumnWidthToContent(gr, oStyle.GridColumnStyles[oCell.ColumnNumber], RowStyleAt(i).Height);
+				}
+			}
+		}
+
 		/// <summary>
 		/// Changes that add, remove or remap table or column styles rebuild the rows; any other
-		/// change repaints.
+		/// change, such as a width or a row style, lays the view out again and repaints.
 		/// </summary>
 		private void TableStyles_PropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
@@ -259,7 +309,15 @@ namespace EvreRex.DataGrid
 
 		DataGridRowStyle RowStyleSource.GetRowStyle(int rowIndex)
 		{
-			DataGridRowStyle oRowStyle = CurrentTableStyle == null ? null : CurrentTableStyle.GridRowStyles[FirstRowOnPage + rowIndex];
+			return RowStyleAt(FirstRowOnPage + rowIndex);
+		}
+
+		/// <summary>
+		/// The style of row nRow of the table: the current table style's, else the default one.
+		/// </summary>
+		private DataGridRowStyle RowStyleAt(int nRow)
+		{
+			DataGridRowStyle oRowStyle = CurrentTableStyle == null ? null : CurrentTableStyle.GridRowStyles[nRow];
 			return oRowStyle ?? _DefaultRowStyle;
 		}
 
@@ -279,11 +337,13 @@ namespace EvreRex.DataGrid
 
 		/// <summary>
 		/// A tap on a cell selects it, or its row under SelectWholeRow, and raises CellClick and
-		/// RowClicked. A tap past the last column or row changes nothing.
+		/// RowClicked; on a combo column's cell it then opens the column's EditComboBox. A tap
+		/// past the last column or row changes nothing.
 		/// </summary>
 		protected override void OnMouseClick(MouseEventArgs e)
 		{
 			base.OnMouseClick(e);
+			CloseEditor();
 			Rectangle rcCell;
 			DataGridCell oCell = _Cells.GetCellAt(e.X, e.Y, out rcCell, ScrollLocation);
 			if (oCell == null)
@@ -294,6 +354,50 @@ namespace EvreRex.DataGrid
 			HandSelectionToCells();
 			OnCellClick(new DataGridCellEventArgs(oCell));
 			OnRowClicked(new RowClickedEventArgs(oCell.RowNumber));
+
+			DataGridComboBoxColumn oComboColumn = CurrentTableStyle.GridColumnStyles[oCell.ColumnNumber] as DataGridComboBoxColumn;
+			if (oComboColumn != null)
+				OpenEditor(oComboColumn, oCell, rcCell);
+		}
+
+		/// <summary>
+		/// Shows the column's EditComboBox over the cell with the cell's text and opens its list.
+		/// </summary>
+		private void OpenEditor(DataGridComboBoxColumn oColumn, DataGridCell oCell, Rectangle rcCell)
+		{
+			ComboBox oComboBox = oColumn.EditComboBox;
+			_EditColumn = oColumn;
+			_EditCell = oCell;
+			oComboBox.SelectionChangeCommitted -= new EventHandler(EditComboBox_SelectionChangeCommitted);
+			oComboBox.SelectionChangeCommitted += new EventHandler(EditComboBox_SelectionChangeCommitted);
+			if (oComboBox.Parent != this)
+				Controls.Add(oComboBox);
+			oComboBox.Bounds = rcCell;
+			oComboBox.Text = oCell.ToString();
+			oComboBox.Visible = true;
+			oComboBox.BringToFront();
+			oComboBox.Focus();
+			oComboBox.DroppedDown = true;
+		}
+
+		/// <summary>
+		/// A pick sets the cell and the bound row's field, closes the combo and repaints.
+		/// </summary>
+		private void EditComboBox_SelectionChangeCommitted(object sender, EventArgs e)
+		{
+			object oValue = ((ComboBox)sender).SelectedItem;
+			_EditCell.SetValue(oValue);
+			_DataSource.Rows[_EditCell.RowNumber][_EditColumn.MappingName] = oValue;
+			CloseEditor();
+			Invalidate();
+		}
+
+		private void CloseEditor()
+		{
+			if (_EditColumn != null && _EditColumn.EditComboBox != null)
+				_EditColumn.EditComboBox.Visible = false;
+			_EditColumn = null;
+			_EditCell = null;
 		}
 
 		/// <summary>
@@ -359,6 +463,7 @@ namespace EvreRex.DataGrid
 
 		private void ScrollBar_ValueChanged(object sender, EventArgs e)
 		{
+			CloseEditor();
 			Invalidate();
 		}
 
@@ -379,6 +484,7 @@ namespace EvreRex.DataGrid
 		/// </summary>
 		private void PageManager_PropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
+			CloseEditor();
 			LayoutCells();
 			HandSelectionToCells();
 		}

@@ -32,7 +32,7 @@ namespace Example
 
 			DataGridTableStyle style = new DataGridTableStyle();
 			style.MappingName = "Orders";
-			style.GridColumnStyles.Add(new DataGridTextColumn { MappingName = "Item", Width = 90, Margins = new Margins(3, 0, 3, 0) });
+			style.GridColumnStyles.Add(new DataGridTextColumn { MappingName = "Item", Width = 60, Margins = new Margins(3, 0, 3, 0) });
 			style.GridColumnStyles.Add(new DataGridTextColumn { MappingName = "Amount", Width = 90, ValueStringFormat = "{0:N2}", Alignment = Alignment.MiddleRight, Margins = new Margins(3, 0, 3, 0) });
 			PngImageList images = new PngImageList();
 			images.Images.Add(DrawImage(Color.SeaGreen));
@@ -42,7 +42,10 @@ namespace Example
 			style.GridRowStyles.Add(new DataGridRowStyle());
 			style.GridRowStyles.Add(new DataGridRowStyle { BackColor = Color.LightYellow });
 
-			DataGrid grid = new DataGrid { Dock = DockStyle.Fill };
+			// The combo column's list is filled when the grid hands its EditComboBox over, and the
+			// columns widen to their content.
+			DataGrid grid = new DataGrid { Dock = DockStyle.Fill, ColumnResizing = ColumnResizing.Automatic };
+			grid.EditControlCreated += (sender, e) => ((ComboBox)e.EditControl).Items.AddRange(new object[] { "Small", "Medium", "Large" });
 			grid.TableStyles.Add(style);
 			grid.DataSource = table;
 
@@ -50,8 +53,6 @@ namespace Example
 			form.Controls.Add(grid);
 
 			// Eight rows a page; the buttons turn the page and the check box turns paging off.
-			grid.PageManager.NumberOfRowsPerPage = 8;
-			grid.PageManager.PagingEnabled = true;
 			CheckBox paging = new CheckBox { Text = "Pages", Checked = true, AutoSize = true };
 			Button previous = new Button { Text = "< Previous" };
 			Button next = new Button { Text = "Next >" };
@@ -60,6 +61,8 @@ namespace Example
 			previous.Click += (sender, e) => grid.PageManager.CurrentPage = Math.Max(0, grid.PageManager.CurrentPage - 1);
 			next.Click += (sender, e) => grid.PageManager.CurrentPage = Math.Min(grid.PageManager.NumberOfPages - 1, grid.PageManager.CurrentPage + 1);
 			grid.PageManager.PropertyChanged += (sender, e) => page.Text = "Page " + (grid.PageManager.CurrentPage + 1) + " of " + grid.PageManager.NumberOfPages;
+			grid.PageManager.NumberOfRowsPerPage = 8;
+			grid.PageManager.PagingEnabled = true;
 			FlowLayoutPanel pager = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 32 };
 			pager.Controls.AddRange(new Control[] { paging, previous, next, page });
 			form.Controls.Add(pager);
