@@ -61,8 +61,12 @@ namespace EvreRex.DataGrid.Tests
 				for (int row = 0; row < 4; row++)
 					Assert.True(Grids.Ink(shot, Grids.Cell(row, 0)) > 5);
 
-				grid.SelectedRowIndex = 1;
+				// Row 5 is page 1's row 1, and shows again when its page comes back.
+				grid.SelectedRowIndex = 5;
+				Assert.True(Grids.Same(selection, Grids.Render(grid).GetPixel(57, 22)));
 				grid.PageManager.CurrentPage = 0;
+				Assert.True(Grids.Same(Color.White, Grids.Render(grid).GetPixel(57, 22)));
+				grid.PageManager.CurrentPage = 1;
 				Assert.True(Grids.Same(selection, Grids.Render(grid).GetPixel(57, 22)));
 			}
 		}
