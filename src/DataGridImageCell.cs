@@ -55,8 +55,8 @@ namespace EvreRex.DataGrid
         #region public methods
 
         /// <summary>
-        /// Accepts an int or a numeric string such as "3". Null, or a string that int.Parse
-        /// rejects, raises ArgumentException with the shared message.
+        /// Accepts an int or a numeric string such as "3". Null, any other type, or a string that
+        /// int.Parse rejects, raises ArgumentException with the shared message.
         /// </summary>
         public override void SetValue(object oValue)
         {
@@ -78,6 +78,8 @@ namespace EvreRex.DataGrid
             }
             else if (oValue is int)
                 m_Value = (int)oValue;
+            else
+                throw new ArgumentException(s_szExceptionMessage);
         }
         #endregion
 

@@ -188,6 +188,7 @@ namespace EvreRex.DataGrid
             // The copy gets its own Font clone, so disposing either cell leaves the other's font
             // usable.
             DataGridTextCell oNewCell = new DataGridTextCell(this.RowNumber, this.ColumnNumber);
+            oNewCell.SetValue(this.m_Value);
             if (this.Font != null) {
                 oNewCell.Font = (Font)Font.Clone();
             }

@@ -177,6 +177,15 @@ namespace EvreRex.DataGrid
 
         }
 
+        /// <summary>
+        /// A column replaced through the indexer is detached as on removal, and the new one is
+        /// attached as on insertion.
+        /// </summary>
+        protected override void OnSetComplete(int index, object oldValue, object newValue) {
+            OnRemoveComplete(index, oldValue);
+            OnInsertComplete(index, newValue);
+        }
+
         #endregion // CollectionBase Members
 
         #region IDisposable Members

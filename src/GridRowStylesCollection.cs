@@ -61,8 +61,8 @@ namespace EvreRex.DataGrid
 					return base.List[index] as DataGridRowStyle;
 				return null;
 			}
-			// Replacing an item through the setter goes through OnSet, which is not overridden.
-			// The new item is not subscribed, and the old one stays subscribed.
+			// Replacing an item through the setter goes through OnSetComplete, which detaches the
+			// old item and subscribes the new one.
 			set { base.List[index]=value; }
 		}
 
@@ -175,6 +175,16 @@ namespace EvreRex.DataGrid
 				ritem.PropertyChanged-=new PropertyChangedEventHandler(ritem_PropertyChanged);
 			OnPropertyChanged(new PropertyChangedEventArgs("Remove"));
 
+		}
+
+		/// <summary>
+		/// Called immediately after an item is replaced through the indexer: the old item is
+		/// detached as on removal and the new one subscribed as on insertion.
+		/// </summary>
+		protected override void OnSetComplete(int index, object oldValue, object newValue)
+		{
+			OnRemoveComplete(index, oldValue);
+			OnInsertComplete(index, newValue);
 		}
 
 	}

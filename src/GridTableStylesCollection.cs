@@ -165,6 +165,16 @@ namespace EvreRex.DataGrid
 			}
 			this.OnPropertyChanged(new PropertyChangedEventArgs("Count"));
 		}
+
+		/// <summary>
+		/// A style replaced through the indexer is detached as on removal, and the new one is
+		/// attached as on insertion.
+		/// </summary>
+		protected override void OnSetComplete(int index, object oldValue, object newValue)
+		{
+			OnRemoveComplete(index, oldValue);
+			OnInsertComplete(index, newValue);
+		}
 		#endregion
 
 		#region Destructor/Dispose

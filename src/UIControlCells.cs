@@ -179,7 +179,7 @@ namespace EvreRex.DataGrid
                     fSelectedBorderColor = value;
                     ReleaseCachedImage();
                     SetRedrawPending(true);
-                    OnPropertyChanged(new PropertyChangedEventArgs("SelectionBorderColor"));
+                    OnPropertyChanged(new PropertyChangedEventArgs("SelectedBorderColor"));
                 }
             }
         }
@@ -332,10 +332,12 @@ namespace EvreRex.DataGrid
 
             ClearFillLastColAndRow(aOutputGraphics, aDestRectangle, pPosLastCol);
 
-            // The intersected region is released, then the saved caller clip is put back.
+            // The intersected region is released, then the saved caller clip is put back and its
+            // copy released.
             localRegion.Dispose();
             aOutputGraphics.ResetClip();
             aOutputGraphics.Clip = rcc;
+            rcc.Dispose();
         }
 
         private void DrawColumnLines(System.Drawing.Graphics aOutputGraphics, System.Drawing.Pen pen, System.Drawing.Rectangle aDestRectangle, System.Drawing.Point ptCell, ref GridCursor cvPosLastCol, ref System.Drawing.Point pPosLastCol)
@@ -558,6 +560,7 @@ namespace EvreRex.DataGrid
 
             aOutputGraphics.ResetClip();
             aOutputGraphics.Clip = prc;
+            prc.Dispose();
         }
 
         /// <summary>

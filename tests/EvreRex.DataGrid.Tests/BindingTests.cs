@@ -77,6 +77,7 @@ namespace EvreRex.DataGrid.Tests
 			cell.SetValue(3.14159);
 			Assert.Equal(3.14159.ToString(), cell.ToString("", null));
 			Assert.Equal("3.14", cell.ToString("{0:N2}", System.Globalization.CultureInfo.InvariantCulture));
+			Assert.Equal(cell.ToString(), cell.Duplicate().ToString());
 		}
 	}
 }

@@ -30,6 +30,29 @@ namespace EvreRex.DataGrid.Tests
 					"GridRowStyles.EvreRex.DataGrid.DataGridRowStyle.BackColor",
 					"BackgroundColors.Color1" }, names);
 				Assert.Equal(4, repaints);
+
+				// A style replaced through an indexer stops reporting and the new one reports.
+				names.Clear();
+				DataGridRowStyle oldRowStyle = grid.TableStyles[0].GridRowStyles[0];
+				grid.TableStyles[0].GridRowStyles[0] = new DataGridRowStyle();
+				oldRowStyle.ForeColor = Color.Red;
+				grid.TableStyles[0].GridRowStyles[0].ForeColor = Color.Red;
+				DataGridColumn oldColumn = grid.TableStyles[0].GridColumnStyles[0];
+				grid.TableStyles[0].GridColumnStyles[0] = new DataGridTextColumn { MappingName = "Item" };
+				oldColumn.Width = 5;
+				grid.TableStyles[0].GridColumnStyles[0].Width = 5;
+				DataGridTableStyle oldStyle = grid.TableStyles[0];
+				grid.TableStyles[0] = new DataGridTableStyle { MappingName = "Orders" };
+				oldStyle.MappingName = "Old";
+				grid.TableStyles[0].MappingName = "Other";
+				Assert.Equal(new[] {
+					"GridRowStyles.Remove",
+					"GridRowStyles.Insert",
+					"GridRowStyles.EvreRex.DataGrid.DataGridRowStyle.ForeColor",
+					"GridColumnStyles.GridColumnStylesCollection",
+					"GridColumnStyles.GridColumnStylesCollection",
+					"GridColumnStyles.text.Width",
+					"Count", "Count", "MappingName" }, names);
 			}
 		}
 
