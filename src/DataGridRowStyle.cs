@@ -54,8 +54,9 @@ namespace EvreRex.DataGrid
 		/// <returns>true if serialization is needed</returns>
 		protected virtual bool ShouldSerializeHeight()
 		{
-			// Compares the stored, unscaled height with the unscaled default.
-			return _Height!=DefaultHeight;
+			// Compares the scaled Height with the unscaled default. At any scale other than 1, a
+			// row holding the default still reports that it needs serialization.
+			return Height!=DefaultHeight;
 		}
 
 		/// <summary>
