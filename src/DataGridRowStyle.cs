@@ -54,9 +54,8 @@ namespace EvreRex.DataGrid
 		/// <returns>true if serialization is needed</returns>
 		protected virtual bool ShouldSerializeHeight()
 		{
-			// Compares the scaled Height with the unscaled default. At any scale other than 1, a
-			// row holding the default still reports that it needs serialization.
-			return Height!=DefaultHeight;
+			// Compares the stored, unscaled height with the unscaled default.
+			return _Height!=DefaultHeight;
 		}
 
 		/// <summary>
@@ -64,8 +63,12 @@ namespace EvreRex.DataGrid
 		/// </summary>
 		protected virtual void ResetHeight()
 		{
-			// Goes through the setter, so the default is divided by the scale before it is stored.
-			Height=DefaultHeight;
+			// Stores the default unscaled, as a new row style holds it.
+			if(_Height!=DefaultHeight)
+			{
+				_Height=DefaultHeight;
+				OnPropertyChanged(new PropertyChangedEventArgs("Height"));
+			}
 		}
 
 		/// <summary>
